@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class LoadingInterface : MonoBehaviour {
+    /// <summary>
+    /// Awake is empty and runs nothing.
+    /// </summary>
+    private void Awake() {
+        
+    }
+}
