@@ -2,9 +2,14 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 
+public delegate void WaveChanged();
+public delegate void ShowPopupBetweenWaves(int wave);
+public delegate void ShowPanelGetBackToFight(bool value);
+
 [Serializable]
 public partial class PopupBetweenWaves
 {
+    [SerializeField] internal GameObject panel;
     [SerializeField] internal Text titleText;
     [SerializeField] internal Text scoreNumberText;
     [SerializeField] internal Button healthButton;
@@ -16,6 +21,7 @@ public partial class PopupBetweenWaves
 [Serializable]
 public partial class TutorialProperties
 {
+    [SerializeField] internal GameObject tutorialPanel;
     [SerializeField] internal Transform[] tutorialSteps;
 }
 
@@ -37,6 +43,13 @@ public class InGameController : GenericInterfaceController
     [SerializeField] private Text primaryWeaponBulletNumber;
     [SerializeField] private Text secondaryWeaponBulletNumber;
     [SerializeField] private Text secondaryWeaponMaxBulletNumber;
+
+    [SerializeField] private GameObject pausePanel;
+    [SerializeField] private GameObject panelGetBackToFight;
+    [SerializeField] private GameObject primaryWeaponObject;
+    [SerializeField] private GameObject secondaryWeaponObject;
+    private GameObject currentWeaponSelected;
+    private GameObject nextWeaponSelected;
 
     public PopupBetweenWaves popupBetweenWaves;
     public TutorialProperties tutorialProperties;

@@ -41,6 +41,10 @@ public partial class PlayerController : MonoBehaviour
     public Material[] playerSkins;
     public Renderer playerRenderer;
     public Renderer handWeaponRenderer;
+    public GameObject[] jetsHolder;
+    public GameObject[] specialJetsHolder;
+    public GameObject dustParticle;
+    public GameObject explodeParticle;
 
     private PlayerInputController playerInputController;
 

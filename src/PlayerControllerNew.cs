@@ -58,6 +58,13 @@ public partial class PlayerControllerNew : MonoBehaviour
     public Material[] playerSkins;
     public Renderer playerRenderer;
     public Renderer handWeaponRenderer;
+    public GameObject[] jetsHolder;
+    public GameObject[] specialJetsHolder;
+    public GameObject dustParticle;
+    public GameObject explodeParticle;
+    public GameObject secondayItemGameObject;
+    public GameObject specialPlane;
+    private GameObject minigunBarrel;
 
     private PlayerInputController playerInputController;
 

@@ -41,15 +41,14 @@ public class PrimaryWeaponPanel : MonoBehaviour
     }
 
     /// <summary>
-    /// A level below the price count shows the next price, otherwise MAX disables the button.
+    /// A level with a next price shows that price, otherwise MAX disables the button.
     /// </summary>
     private void SetUpgradePrice()
     {
-        if (gameStatus.gameSaves.currentGunWeapon.level <
+        if (gameStatus.gameSaves.currentGunWeapon.level + 1 <
             gameConfig.playerProperties[currentPlayer].deffensiveProperties.upgradePrice.Length)
         {
-            // Reads level + 1, so with n prices and level n - 1 the index equals n and throws; the
-            // price list is indexed by the target level.
+            // The price list is indexed by the target level.
             upgradePriceText.text = gameConfig.playerProperties[currentPlayer].deffensiveProperties
                 .upgradePrice[gameStatus.gameSaves.currentGunWeapon.level + 1].ToString();
         }
@@ -62,10 +61,10 @@ public class PrimaryWeaponPanel : MonoBehaviour
 
     private void SetUpgradeLevelText()
     {
-        if (gameStatus.gameSaves.currentGunWeapon.level <
+        if (gameStatus.gameSaves.currentGunWeapon.level + 1 <
             gameConfig.playerProperties[currentPlayer].deffensiveProperties.upgradePrice.Length)
         {
-            upgradeLevelText.text = "LEVEL " + (gameStatus.gameSaves.currentPrimaryWeapon.level + 1);
+            upgradeLevelText.text = "LEVEL " + (gameStatus.gameSaves.currentGunWeapon.level + 1);
         }
         else
         {

@@ -9,6 +9,8 @@ public partial class SettingsPopup : MonoBehaviour
     [SerializeField] private Button gameControlButton;
     [SerializeField] private Button replyTutorialButton;
     [SerializeField] private Button yesTutorialConfirmButton;
+    [SerializeField] private GameObject tutorialConfirmPanel;
+    [SerializeField] private GameObject gameControlPanel;
 
     private GameStatus gameStatus;
 

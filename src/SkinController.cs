@@ -1,6 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 
+public delegate void SkinSelect(SkinProperties script);
+
 public class SkinController : MonoBehaviour
 {
     [SerializeField] private Renderer characterMaterial;

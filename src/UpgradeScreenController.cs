@@ -49,6 +49,9 @@ public class UpgradeScreenController : GenericInterfaceController
     [SerializeField] private Button primaryButton;
     [SerializeField] private Button secondaryButton;
     [SerializeField] private Button secondaryUpgradeButton;
+    [SerializeField] private GameObject selectButtons;
+    [SerializeField] private GameObject[] playerCharacter;
+    [SerializeField] private GameObject[] playerSecondaryWeapons;
     [SerializeField] private Text armorLevel;
     [SerializeField]
     private TopInfoPanel topInfoPanelController;

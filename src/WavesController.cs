@@ -16,6 +16,7 @@ public partial class WavesController : MonoBehaviour
     [SerializeField] internal Transform secondSpawnPoint;
 
     [SerializeField] internal Wave[] waves;
+    [SerializeField] internal GameObject cinemachine;
 
     /// <summary>
     /// Static list, rebuilt in Awake, so only one live controller is expected. Enemies are added at

@@ -12,6 +12,8 @@ public partial class WeaponProperties : MonoBehaviour
     internal Transform projectileUpStartPosition;
     [SerializeField] internal Transform projectileDownStartPosition;
 
+    [SerializeField] internal GameObject muzzleFlashUp;
+    [SerializeField] internal GameObject muzzleFlashDown;
     [SerializeField] internal Transform shellStartPosition;
     [SerializeField] internal float muzzleFlashDisableTime = .05f;
     [SerializeField] internal float shellOutForce;

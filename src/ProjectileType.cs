@@ -1,0 +1,9 @@
+/// <summary>
+/// Also the index of each projectile prefab in the PoolingController.
+/// </summary>
+public enum ProjectileType
+{
+    PlayerBullet,
+    EnemyBullet,
+    SpecialMissile
+}

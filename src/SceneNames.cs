@@ -1,0 +1,5 @@
+public enum SceneNames
+{
+    Menu,
+    Game
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The buttons pressed this frame.
+/// </summary>
+public class UserInput
+{
+    public bool special;
+}
