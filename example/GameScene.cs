@@ -158,7 +158,10 @@ public static class GameScene
         body.useGravity = false;
         Box(player, new Vector3(1, 2, 1), true);
         Inventory inventory = player.AddComponent<Inventory>();
-        inventory.DefaultLoadout = new[] { new Inventory.ItemAmount(primaryItem, 1), new Inventory.ItemAmount(primaryAmmo, 300) };
+        inventory.DefaultLoadout = new[]
+        {
+            new Inventory.ItemAmount { ItemType = primaryItem, Amount = 1 }, new Inventory.ItemAmount { ItemType = primaryAmmo, Amount = 300 }
+        };
         Host.Set(inventory, "m_Items", carried);
         RigidbodyCharacterController character = player.AddComponent<RigidbodyCharacterController>();
         character.Abilities = new Ability[5];

@@ -171,13 +171,19 @@ public class InGameController : GenericInterfaceController
         base.AllWasLoaded(currentScreen);
         if (!gameStatus.gameSaves.tutorialSeen)
         {
+            // WavesController only starts by itself once the tutorial has been seen.
+            FindObjectOfType<WavesController>().StartSpawningEnemies();
         }
     }
 
     public void FireSpecialWeapon()
     {
         playerControllerNew.FireSpecialWeapon();
-        ShowTutorialNextStep();
+        // Only the tutorial advances its step on a special.
+        if (!gameStatus.gameSaves.tutorialSeen)
+        {
+            ShowTutorialNextStep();
+        }
         Debug.Log("specialWeapon");
     }
 
@@ -233,8 +239,8 @@ public class InGameController : GenericInterfaceController
         popupBetweenWaves.ammoButton.GetComponent<Animator>().SetBool("anim", false);
         popupBetweenWaves.healthButton.interactable = false;
         popupBetweenWaves.ammoButton.interactable = false;
-        // Passes the player's own life value to the bar, so the shown fill reflects whatever life
-        // holds.
+        // Restores the full starting life, as the health power-up does, then redraws the bar.
+        playerControllerNew.playerFightingProperties.life = playerControllerNew.initialLife;
         HandleonLifeChanged(playerControllerNew.playerFightingProperties.life);
     }
 
@@ -332,7 +338,7 @@ public class InGameController : GenericInterfaceController
 
     public void ShowTutorialNextStep()
     {
-        // Step grows without bound; FireSpecialWeapon advances it too, even outside the tutorial.
+        // Step grows without bound; FireSpecialWeapon advances it too while the tutorial is unseen.
         tutorialStep++;
         ActivateTutorialsPanel();
     }
@@ -340,8 +346,8 @@ public class InGameController : GenericInterfaceController
     public void CloseTutorial()
     {
         tutorialProperties.tutorialPanel.SetActive(false);
-        // Saves status but never sets tutorialSeen here, so the flag must be set elsewhere for the
-        // tutorial to stay off.
+        // Marks the tutorial as seen and saves, so later games start without it.
+        gameStatus.gameSaves.tutorialSeen = true;
         gameStatus.SaveGameStatus();
     }
 

@@ -459,16 +459,15 @@ public partial class PlayerControllerNew : MonoBehaviour
 
         if (vmov <= 0.0f)
         {
-            // The forward/back cap compares the input against the limit value, not the max speed,
-            // before capping it to verticalSlowDownMaxSpeed.
-            if (transform.position.z < -playerFightingProperties.verticalSlowDownLimit && vmov <= -playerFightingProperties.verticalSlowDownLimit)
+            // Same rule forward and back, with the vertical limit and max speed.
+            if (transform.position.z < -playerFightingProperties.verticalSlowDownLimit && vmov <= -playerFightingProperties.verticalSlowDownMaxSpeed)
             {
                 vmov = -playerFightingProperties.verticalSlowDownMaxSpeed;
             }
         }
         else
         {
-            if (transform.position.z > playerFightingProperties.verticalSlowDownLimit && vmov >= playerFightingProperties.verticalSlowDownLimit)
+            if (transform.position.z > playerFightingProperties.verticalSlowDownLimit && vmov >= playerFightingProperties.verticalSlowDownMaxSpeed)
             {
                 vmov = playerFightingProperties.verticalSlowDownMaxSpeed;
             }

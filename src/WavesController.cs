@@ -75,8 +75,8 @@ public partial class WavesController : MonoBehaviour
 		waveDone = false;
         GenericEnemy.onEnemyDeath += EnemyDeath;
         onSpawningNextWave += ContinueToGenerateWaves;
-        // When the tutorial has been seen, spawning starts at once. Otherwise StartSpawningEnemies
-        // must be called from outside.
+        // When the tutorial has been seen, spawning starts at once. Otherwise InGameController starts
+        // it once the scene is loaded.
         if(GameController.current.GetGameStatus().gameSaves.tutorialSeen)
            StartSpawningEnemies();
 
@@ -158,12 +158,10 @@ public partial class WavesController : MonoBehaviour
                 enemyObject.transform.localEulerAngles = new Vector3(0, -180, 0);
                 enemyObject.SetActive(true);
                 genericEnemy.SetTheEnemy(waves[waveNumber].enemyOnWaves[i].levelOfEnemy);
+
+                // Only a placed enemy is counted; its death brings the count down again.
+                numberOfEnemyInScene++;
             }
-
-
-			// This is counted even when the pool returned no enemy. No death event will come for
-			// that slot, so the count cannot fall back to zero.
-			numberOfEnemyInScene++;
 
             enemyspawned++;
 
@@ -283,6 +281,9 @@ public partial class WavesController : MonoBehaviour
 			}
 			else
 			{
+                // The bonus popup shows between waves, titled with the number of waves survived.
+                InGameController.TriggerShowPopupBetweenWavesEvent(numberOfWave);
+
                 // When this wave number is the zone's threshold, spawning pauses and the player
                 // may move instead. Spawning resumes through onSpawningNextWave, which calls
                 // ContinueToGenerateWaves. The array needs an entry for every zone index.

@@ -65,7 +65,6 @@ namespace Opsive.ThirdPersonController
         {
             public ItemType ItemType;
             public int Amount;
-            public ItemAmount(ItemType itemType, int amount) { ItemType = itemType; Amount = amount; }
         }
 
         /// <summary>What the character starts with; the first entry is the item it holds.</summary>
