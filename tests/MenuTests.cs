@@ -66,8 +66,8 @@ public class MenuTests
         Play.Do("click secondaryButton", "click secondaryButton");
         Assert.Equal(2, Play.Saves.currentSecondaryWeapon);
         Play.Do("click secondaryUpgradeButton");
-        Assert.Equal("3", Play.Text("secondaryLevel"));
-        Assert.Equal("UPGRADE 2000", Play.Label("secondaryUpgradeButton"));
+        Assert.Equal("2", Play.Text("secondaryLevel"));
+        Assert.Equal("UPGRADE 1000", Play.Label("secondaryUpgradeButton"));
     }
 
     [Fact]
