@@ -33,7 +33,7 @@ public class MenuTests
         Assert.Equal(1, Play.Saves.currentMinigunWeapon.level);
 
         Play.Do("click playButton", "wait 0.1");
-        Assert.NotNull(LevelController.instance);
+        Assert.True(LevelController.instance != null);
         GameSaves saved = Play.SavedOnDisk;
         Assert.False(saved.tutorialMenu);
         Assert.Equal(1, saved.currentSecondaryWeapon);
