@@ -130,7 +130,7 @@ public static class GameScene
         primary.ItemType = primaryItem;
         primary.m_ConsumableItemType = primaryAmmo;
         primary.m_ClipSize = 30;
-        primary.m_FireRate = 0.15f;
+        primary.m_FireRate = 0.1f;
         primary.m_HitscanImpactLayers = LayerMask.GetMask("Default", "Enemy");
         Obj("Beam", primary.transform);
 
@@ -235,9 +235,9 @@ public static class GameScene
         };
         for (int i = 0; i < fields.Length; i += 2) Host.Set(weapon, (string)fields[i], fields[i + 1]);
         Host.Set(shot, "projectileType", ProjectileType.EnemyBullet);
-        Host.Set(shot, "damage", 4f);
+        Host.Set(shot, "damage", 1f);
         Host.Set(shot, "moveSpeed", 15f);
-        Host.Set(shot, "damageMultiplierPerLevel", 1f);
+        Host.Set(shot, "damageMultiplierPerLevel", 0.5f);
         Host.Set(shot, "followTarget", 2f);
         Host.Set(generic, "weaponProperties", weapon);
         enemy.SetActive(false);
@@ -257,9 +257,9 @@ public static class GameScene
     {
         PoolingController pool = Add<PoolingController>("PoolingController");
         GameObject[] enemies = new GameObject[7];
-        enemies[(int)EnemyType.Enemy1] = EnemyPrefab(EnemyType.Enemy1, 20, 100, false);
-        enemies[(int)EnemyType.Enemy4] = EnemyPrefab(EnemyType.Enemy4, 60, 500, true);
-        enemies[(int)EnemyType.Enemy7] = EnemyPrefab(EnemyType.Enemy7, 30, 200, false);
+        enemies[(int)EnemyType.Enemy1] = EnemyPrefab(EnemyType.Enemy1, 100, 100, false);
+        enemies[(int)EnemyType.Enemy4] = EnemyPrefab(EnemyType.Enemy4, 300, 500, true);
+        enemies[(int)EnemyType.Enemy7] = EnemyPrefab(EnemyType.Enemy7, 120, 200, false);
         Host.Set(pool, "enemyPrefabs", enemies);
         Host.Set(pool, "projectilePrefabs", new[] { Shot("PlayerBullet"), Shot("EnemyBullet"), Shot("SpecialMissile") });
         GameObject effect = Obj("ImpactEffect");
