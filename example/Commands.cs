@@ -28,8 +28,18 @@ public static class Commands
         Wait(0.1f);
     }
 
-    /// <summary>Runs one command line; returns false on quit.</summary>
+    /// <summary>Runs one command line; returns false on quit. A malformed line is reported and skipped.</summary>
     public static bool Execute(string line)
+    {
+        try { return Run(line); }
+        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
+        {
+            Console.WriteLine("cannot read: " + line);
+            return true;
+        }
+    }
+
+    private static bool Run(string line)
     {
         string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return true;
@@ -42,6 +52,7 @@ public static class Commands
                 Click(arg);
                 break;
             case "swipe":
+                if (arg != "left" && arg != "right") throw new FormatException();
                 Swipe(arg == "left" ? -300 : 300);
                 break;
             case "wait":
