@@ -117,8 +117,7 @@ public static class Commands
     /// <summary>Runs the game for that much game time, holding the stick and the aim.</summary>
     public static void Wait(float seconds)
     {
-        int frames = Math.Max(1, (int)Math.Round(seconds / 0.02f));
-        for (int i = 0; i < frames; i++)
+        Host.Run(seconds, () =>
         {
             GameObject joystickObject = GameObject.Find("New Joystick");
             if (joystickObject != null)
@@ -130,8 +129,7 @@ public static class Commands
             CrossPlatformInputManager.SetAxis("Horizontal", stick.x);
             CrossPlatformInputManager.SetAxis("Vertical", stick.y);
             Aim();
-            Host.Frame();
-        }
+        });
     }
 
     private static void Aim()

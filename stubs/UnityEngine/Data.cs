@@ -139,7 +139,6 @@ namespace UnityEngine
         public static class SceneManager
         {
             public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-            public static Scene GetActiveScene() { return new Scene { name = Host.activeScene }; }
             public static void LoadScene(string sceneName) { Host.LoadScene(sceneName); }
             internal static void ClearHandlers() { sceneLoaded = null; }
             internal static void RaiseSceneLoaded(string name)

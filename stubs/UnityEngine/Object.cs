@@ -47,8 +47,6 @@ namespace UnityEngine
             return clone;
         }
 
-        public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-
         public static void Destroy(Object obj)
         {
             if (!obj) return;
@@ -232,7 +230,6 @@ namespace UnityEngine
     {
         [SerializeField] private bool m_Enabled = true;
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-        public bool isActiveAndEnabled { get { return m_Enabled && gameObject.activeInHierarchy; } }
     }
 
     public class Transform : Component, IEnumerable
@@ -303,15 +300,6 @@ namespace UnityEngine
         }
 
         public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
-
-        public Transform Find(string childName)
-        {
-            foreach (Transform c in children)
-            {
-                if (c.name == childName) return c;
-            }
-            return null;
-        }
 
         internal IEnumerable<GameObject> Descendants()
         {
