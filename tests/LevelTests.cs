@@ -96,7 +96,13 @@ public class LevelTests
         Play.FightUntilWave(2);
         Play.Do("wait 0.1");
         Assert.Equal(1, LevelController.currentWarZone);
+        for (int i = 0; i < 40 && !LevelController.isBossWave; i++) Play.Do("wait 0.1");
+        Play.Do("aim Enemy", "wait 0.5");
+        GenericEnemy boss = LevelController.currentBoss;
+        Assert.True(boss.enemyLife < boss.initialLife);
+        Assert.Equal(boss.enemyLife / boss.initialLife, Play.Get<Slider>("waveSlider").value, 3);
         Play.FightUntilWave(3);
+        Assert.False(LevelController.isBossWave);
         Assert.True(won);
         Assert.Equal("MISSION ACOMPLISHED", Play.Text("waveText"));
         Assert.True(Play.Get<Transform>("cinemachine") != null);

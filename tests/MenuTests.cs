@@ -1,4 +1,5 @@
 // The start and the upgrade screen: browsing, buying, equipping and upgrading, and the menu tutorial.
+using UnityEngine;
 using Xunit;
 
 public class MenuTests
@@ -41,6 +42,22 @@ public class MenuTests
     }
 
     [Fact]
+    public void BottomMenuSlidesInWithItsBackButtonAndOutAgain()
+    {
+        Play.Boot(Play.Veteran);
+        CanvasGroup bottom = Play.Get<CanvasGroup>("bottomMenuPanel");
+        Assert.Null(GameObject.Find("backButton"));
+        Play.Do("click upgradeButton_Title", "wait 0.3");
+        Assert.Equal(0, bottom.transform.position.x, 3);
+        Assert.Equal(1, bottom.alpha);
+        Assert.True(Play.Get<TitleScreenController>("TitleScreen").upgradePanelActive);
+        Play.Do("click backButton", "wait 0.3");
+        Assert.Equal(-450, bottom.transform.position.x, 3);
+        Assert.Equal(0, bottom.alpha);
+        Assert.False(bottom.interactable);
+    }
+
+    [Fact]
     public void SuitsAreBrowsedByArrowsAndSwipesWithinTheirBounds()
     {
         Play.Boot(Play.Veteran);
@@ -76,8 +93,11 @@ public class MenuTests
         Play.Boot(saves => { Play.Veteran(saves); saves.money = 3000; });
         Play.Do("click upgradeButton_Title", "click suitButton", "click rightButton", "click rightButton", "click armorButton");
         Assert.Equal("BUY 6000", Play.Label("armorButton"));
+        Assert.Equal("Holo", Play.Get<Renderer>("Suit2").material.name);
         Play.Do("click leftButton", "click armorButton");
         Assert.Equal("EQUIP", Play.Label("armorButton"));
+        Assert.Equal("Diffuse", Play.Get<Renderer>("Suit2").material.name);
+        Assert.NotNull(GameObject.Find("Suit2Jetpack"));
         Play.Do("click armorButton");
         Assert.Equal(1, Play.Saves.currentPlayer);
         Assert.Equal("UPGRADE 200", Play.Label("armorButton"));
@@ -93,6 +113,7 @@ public class MenuTests
         Play.Boot(saves => { Play.Veteran(saves); saves.money = 100; });
         Play.Do("click upgradeButton_Title", "click primaryWeaponButton", "click primaryButton");
         Assert.Equal("1", Play.Text("primaryLevel"));
+        Assert.Equal(Play.Get<Transform>("FrontPlayerView").position.z, Play.Get<Transform>("PlayerCam").position.z);
         Play.Saves.money = 150;
         Play.Do("click primaryButton");
         Assert.Equal("2", Play.Text("primaryLevel"));

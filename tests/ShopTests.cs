@@ -46,6 +46,9 @@ public class ShopTests
         Assert.False(Play.Interactable("upgradeButton"));
         Assert.Contains("Achievement unlocked: achievement_upgrader", Play.Log.ToString());
         Assert.Empty(Host.errors);
+        Play.Restart();
+        Assert.Equal("LEVEL MAX", Play.Text("upgradeLevelText"));
+        Assert.DoesNotContain("Achievement unlocked", Play.Log.ToString());
     }
 
     [Fact]

@@ -1,4 +1,4 @@
-// Small working replacement of the iTween tweening asset: MoveTo with "x"/"y"/"z", "time", "islocal",
+// Small working replacement of the iTween tweening asset: MoveTo with "x"/"y", "time", "islocal",
 // "easetype" (linear) and "ignoretimescale", then "onstart"/"oncomplete" sent by name with their params
 // to their targets (the moved object by default). Own code, written from the callers.
 using System.Collections;
@@ -41,7 +41,6 @@ public class iTween : MonoBehaviour
             from = to = Position;
             if (args.ContainsKey("x")) to.x = (float)args["x"];
             if (args.ContainsKey("y")) to.y = (float)args["y"];
-            if (args.ContainsKey("z")) to.z = (float)args["z"];
             Callback("onstart");
         }
         float time = args.ContainsKey("time") ? (float)args["time"] : 1f;
