@@ -157,8 +157,10 @@ public class LevelTests
         for (int i = 0; i < 60 && player.gameObject.activeSelf; i++) Play.Do("wait 0.1");
         Assert.False(player.gameObject.activeSelf);
         Assert.NotNull(GameObject.Find("Explosion(Clone)"));
+        Assert.NotNull(GameObject.Find("ImpactEffect(Clone)"));
         Play.Do("wait 1.5");
         Assert.False(dead);
+        Assert.Null(GameObject.Find("ImpactEffect(Clone)"));
         Play.Do("wait 1");
         Assert.True(dead);
         Assert.Equal(1, Time.timeScale);

@@ -75,8 +75,10 @@ public class PlayerControllerTests
         Assert.True(fighting.targetingPrimary);
         Assert.Equal(0, Play.ActiveCount("ProjectilePlayer"));
 
-        enemy.transform.position = new Vector3(0, 0, 10);
+        enemy.transform.position = new Vector3(3, 0, 10);
         Play.Do("wait 0.7");
+        Assert.NotEqual(0, player.playerAnimatorController.Yrot);
+        Assert.Equal(player.playerAnimatorController.Yrot, player.anim.GetFloat("Yrot"));
         Assert.Equal(3, fighting.primaryWeaponProperties.bulletFiered);
         Assert.False(fighting.readyForShootingPrimaryWeapon);
         Play.Do("wait 0.5");
