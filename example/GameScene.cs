@@ -89,7 +89,7 @@ public static class GameScene
             "panelGetBackToFight", Obj("panelGetBackToFight", h),
             "primaryWeaponObject", Obj("primaryWeaponObject", h), "secondaryWeaponObject", Obj("secondaryWeaponObject", h)
         };
-        for (int i = 0; i < fields.Length; i += 2) Host.Set(hud, (string)fields[i], fields[i + 1]);
+        SetFields(hud, fields);
         Button("PauseButton_InGame", h);
         Button("Next Item", h);
         Button("exitButton", h, hud.ShowExitPopup);
@@ -233,7 +233,7 @@ public static class GameScene
             "delayBetweenProjectilesUpDown", 0.1f, "delayBetweenRounds", 0.4f, "reloadingTime", 2f, "ammo", 3f,
             "fireAudioSource", weapon.gameObject.AddComponent<AudioSource>(), "projectileProperties", shot
         };
-        for (int i = 0; i < fields.Length; i += 2) Host.Set(weapon, (string)fields[i], fields[i + 1]);
+        SetFields(weapon, fields);
         Host.Set(shot, "projectileType", ProjectileType.EnemyBullet);
         Host.Set(shot, "damage", 1f);
         Host.Set(shot, "moveSpeed", 15f);
@@ -320,7 +320,7 @@ public static class GameScene
                 NewWave(1, Enemy(EnemyType.Enemy4, 1))
             }
         };
-        for (int i = 0; i < fields.Length; i += 2) Host.Set(waves, (string)fields[i], fields[i + 1]);
+        SetFields(waves, fields);
     }
 
     private static void PickUp(string name, string tag, Vector3 position, bool soundOnRoot)

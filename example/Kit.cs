@@ -77,6 +77,12 @@ public static class Kit
         return box;
     }
 
+    /// <summary>Sets serialized fields from pairs of field name and value, as the scene loader does.</summary>
+    public static void SetFields(object target, params object[] pairs)
+    {
+        for (int i = 0; i < pairs.Length; i += 2) Host.Set(target, (string)pairs[i], pairs[i + 1]);
+    }
+
     /// <summary>Blank placeholder art.</summary>
     public static T Blank<T>(string name) where T : UnityEngine.Object, new()
     {

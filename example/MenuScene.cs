@@ -79,7 +79,7 @@ public static class MenuScene
             "secondaryUpgradeButton", Button("secondaryUpgradeButton", secondary, upgrade.SecondaryWeaponUpgradeButton),
             "topInfoPanelController", topInfoPanel, "titleScreenController", title
         };
-        for (int i = 0; i < fields.Length; i += 2) Host.Set(upgrade, (string)fields[i], fields[i + 1]);
+        SetFields(upgrade, fields);
         Button("selectSecondaryWeaponButton", secondary, upgrade.SelectSecondaryWeapon);
         Button("closeSkinsButton", skins, upgrade.SkinsPanelOut);
 
