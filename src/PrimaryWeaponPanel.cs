@@ -105,9 +105,13 @@ public class PrimaryWeaponPanel : MonoBehaviour
 
     private void UpdateDamageSlider()
     {
+        damageSlider.value = gameConfig.playerProperties[currentPlayer].deffensiveProperties.primaryWeaponProperties
+            .damage[gameStatus.gameSaves.currentGunWeapon.level];
     }
 
     private void UpdateRangeSlider()
     {
+        rangeSlider.value = gameConfig.playerProperties[currentPlayer].deffensiveProperties.primaryWeaponProperties
+            .range[gameStatus.gameSaves.currentGunWeapon.level];
     }
 }

@@ -1,5 +1,6 @@
 // The skin shop, the primary weapon panel and the settings popup.
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class ShopTests
@@ -36,9 +37,13 @@ public class ShopTests
     {
         Play.Boot(saves => { Play.Veteran(saves); saves.currentGunWeapon.level = 2; });
         Assert.Equal("LEVEL 3", Play.Text("upgradeLevelText"));
+        Assert.Equal(14, Play.Get<Slider>("damageSlider").value);
+        Assert.Equal(40, Play.Get<Slider>("rangeSlider").value);
         Play.Do("click upgradeButton");
         Assert.Equal(5000 - 1200, Play.SavedOnDisk.money);
         Assert.Equal("LEVEL 4", Play.Text("upgradeLevelText"));
+        Assert.Equal(16, Play.Get<Slider>("damageSlider").value);
+        Assert.Equal(45, Play.Get<Slider>("rangeSlider").value);
         Assert.Equal("2400", Play.Text("upgradePriceText"));
         Play.Do("click upgradeButton");
         Assert.Equal("LEVEL MAX", Play.Text("upgradeLevelText"));
