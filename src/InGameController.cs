@@ -161,8 +161,8 @@ public class InGameController : GenericInterfaceController
         onShowPopupBetweenWaves += HandleonShowPopupBetweenWaves;
         onShowPanelGetBackToFight += HandleonShowPanelGetBackToFight;
 
-        // Uses the static maxLife as current life, so the bar starts full (fill 1) provided
-        // maxLife was set before this runs; with maxLife 0 the division gives NaN.
+        // Uses the static maxLife as current life; the player's Start sets maxLife later and draws
+        // the bar again from its life, so the first game's bar starts full too.
         HandleonLifeChanged(maxLife);
     }
 

@@ -320,6 +320,7 @@ public partial class PlayerControllerNew : MonoBehaviour
 
         // Set after UpgradeLife so the HUD's maximum matches the upgraded armour life.
         InGameController.maxLife = playerFightingProperties.life;
+        TriggerLifeChangedEvent(playerFightingProperties.life);
 
         //Primary weapon
         if (playerFightingProperties.primaryWeaponProperties.shootFromStart)

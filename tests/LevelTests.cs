@@ -9,7 +9,9 @@ public class LevelTests
     [Fact]
     public void HudFollowsScoreLifeWaveAndAmmo()
     {
+        InGameController.maxLife = 0; // as in a new process: the first game after a boot
         Play.Game();
+        Assert.Equal(1, Play.Get<Image>("lifeBar").fillAmount);
         Play.Do("wait 2.5");
         Assert.Equal("KILL 14 ENEMIES ", Play.Text("waveText"));
         Assert.Equal("30", Play.Text("primaryWeaponBulletNumber"));
