@@ -203,8 +203,10 @@ public class InGameController : GenericInterfaceController
         popupBetweenWaves.titleText.text = "WAVE " + waveNumber + " SURVIVED";
         popupBetweenWaves.scoreNumberText.text = LevelController.scorePerLevel.ToString();
 
-        // Listeners are added on every popup and never removed, so after n waves one click runs
-        // ReceiveHealth or ReceiveAmmo n times.
+        // The previous popup's listeners are removed first, so one click runs ReceiveHealth or
+        // ReceiveAmmo once.
+        popupBetweenWaves.healthButton.onClick.RemoveListener(ReceiveHealth);
+        popupBetweenWaves.ammoButton.onClick.RemoveListener(ReceiveAmmo);
         popupBetweenWaves.healthButton.onClick.AddListener(ReceiveHealth);
         popupBetweenWaves.ammoButton.onClick.AddListener(ReceiveAmmo);
 

@@ -247,6 +247,7 @@ public partial class PlayerController : MonoBehaviour
     private NavMeshAgent navMeshAgent;
     private bool canCheckRemainingDistance;
     private bool startCountdown;
+    private Coroutine secondaryWeaponRoutine;
 
     /// <summary>
     /// Static switch between force movement and NavMesh walking. While true, FixedUpdate adds no
@@ -376,7 +377,7 @@ public partial class PlayerController : MonoBehaviour
         {
             playerFightingProperties.readyForShootingSecondaryWeapon = false;
             playerFightingProperties.coolDownSecondaryWeapon = 0;
-            StartCoroutine(ReloadingSecondaryWeapon());
+            secondaryWeaponRoutine = StartCoroutine(ReloadingSecondaryWeapon());
         }
         //Stting Special Weapon
         if (playerFightingProperties.specialWeaponProperties.shootFromStart)
@@ -570,8 +571,8 @@ public partial class PlayerController : MonoBehaviour
     /// <summary>
     /// Ammo pickup. An empty reserve is refilled to the starting reserve plus 10, and any other
     /// reserve is reset to the starting reserve rather than added to. Each ReloadAfterAmmoReceived
-    /// call first stops every coroutine, so the second call cancels the reload started by the first
-    /// and starts a fresh one.
+    /// call first stops the secondary burst or reload, so the second call cancels the reload started
+    /// by the first and starts a fresh one.
     /// </summary>
     private void GiveAmmoFromPowerUp()
     {
@@ -644,6 +645,8 @@ public partial class PlayerController : MonoBehaviour
             // force-based movement on the next FixedUpdate.
             navMeshAgent.velocity = Vector3.zero;
             canNavigateOnMesh = false;
+            // The next walk waits for its own countdown before arrival is checked again.
+            canCheckRemainingDistance = false;
             // The zone index moves on before the spawn event is raised, so listeners of that event
             // already see the new index.
             LevelController.currentWarZone++;
@@ -883,7 +886,7 @@ public partial class PlayerController : MonoBehaviour
         }
 
         playerFightingProperties.readyForShootingSecondaryWeapon = false;
-        StartCoroutine(StartShootingSecondaryWeapon());
+        secondaryWeaponRoutine = StartCoroutine(StartShootingSecondaryWeapon());
     }
 
     public void FireSpecialWeapon()
@@ -945,7 +948,7 @@ public partial class PlayerController : MonoBehaviour
             i++;
         }
 
-        StartCoroutine(ReloadingSecondaryWeapon());
+        secondaryWeaponRoutine = StartCoroutine(ReloadingSecondaryWeapon());
     }
 
     IEnumerator StartShootingSpecialWeapon()
@@ -1318,12 +1321,15 @@ public partial class PlayerController : MonoBehaviour
     #endregion
 
     /// <summary>
-    /// Stopping every coroutine first means no secondary burst spends ammo during the reload and
-    /// only one secondary reload runs.
+    /// Stopping the secondary burst or reload first means no secondary burst spends ammo during the
+    /// reload and only one secondary reload runs; the primary and special weapons carry on.
     /// </summary>
     public void ReloadAfterAmmoReceived()
     {
-        StopShooting();
-        StartCoroutine(ReloadingSecondaryWeapon());
+        if (secondaryWeaponRoutine != null)
+        {
+            StopCoroutine(secondaryWeaponRoutine);
+        }
+        secondaryWeaponRoutine = StartCoroutine(ReloadingSecondaryWeapon());
     }
 }

@@ -849,17 +849,16 @@ public partial class PlayerControllerNew : MonoBehaviour
         bool hasTag = false;
 
         // Walks up from the child and returns the first tagged transform whose parent is not
-        // tagged, which is the top of the first tagged run. The root itself is never tested
-        // because the loop stops when a transform has no parent. Returns null when nothing
-        // qualifies, and the callers below dereference the result directly.
-        while (t.parent != null)
+        // tagged, or that is the root, which is the top of the first tagged run. Returns null
+        // when nothing qualifies, and the callers below dereference the result directly.
+        while (t != null)
         {
             if (t.tag == tag)
                 hasTag = true;
             else
                 hasTag = false;
 
-            if (hasTag && t.parent.tag != tag)
+            if (hasTag && (t.parent == null || t.parent.tag != tag))
             {
                 Debug.Log(t.gameObject.ToString() + "parinte");
                 return t.gameObject; // Found the parent with the tag you're looking for
@@ -1366,14 +1365,15 @@ public partial class PlayerControllerNew : MonoBehaviour
     {
         if (secondaryWeapon.ItemType.name == "sniperWeapon")
         {
+            playerFightingProperties.secondaryWeaponProperties.maxAmmo =
+                gameConfig.offensiveProperties.sniperWeaponProperties.maxAmmo[gameStatus.gameSaves.currentSniperWeapon.level];
+
             playerFightingProperties.secondaryWeaponProperties.reloadingTime =
                 gameConfig.offensiveProperties.sniperWeaponProperties.reloadingTime[gameStatus.gameSaves.currentSniperWeapon.level];
 
             playerFightingProperties.secondaryWeaponProperties.bulletProperties.damage =
             gameConfig.offensiveProperties.sniperWeaponProperties.damage[gameStatus.gameSaves.currentSniperWeapon.level];
 
-            // The sniper branch does not touch maxAmmo, so initialMaxAmmo keeps the value already
-            // set on the properties.
             initialMaxAmmo = playerFightingProperties.secondaryWeaponProperties.maxAmmo;
         }
 

@@ -142,11 +142,16 @@ public partial class WeaponProperties : MonoBehaviour
 
     /// <summary>
     /// Stopping mid-burst or mid-reload leaves readyForShooting false, so the weapon stays silent
-    /// until SettingsUpWeapon runs again.
+    /// until SettingsUpWeapon runs again. The lower muzzle flash is turned off here, since its
+    /// pending disable is stopped too.
     /// </summary>
     public void StopShooting()
     {
         StopAllCoroutines();
+        if (muzzleFlashDown != null)
+        {
+            muzzleFlashDown.SetActive(false);
+        }
         if(weaponController != null)
         {
             weaponController.SetBool("shoot", false);

@@ -81,13 +81,13 @@ public class PlayerControllerTests
         Assert.Equal(player.playerAnimatorController.Yrot, player.anim.GetFloat("Yrot"));
         Assert.Equal(3, fighting.primaryWeaponProperties.bulletFiered);
         Assert.False(fighting.readyForShootingPrimaryWeapon);
+        player.FireSpecialWeapon();
         Play.Do("wait 0.5");
         Assert.True(enemy.enemyLife < enemy.initialLife);
         Assert.False(fighting.readyForShootingPrimaryWeapon);
-        Play.Do("wait 0.6");
-        Assert.True(fighting.primaryWeaponProperties.bulletFiered < 3);
+        Assert.False(fighting.readyForShootingSpecialWeapon);
 
-        Play.Do("aim none");
+        // An ammo pickup during the primary and special reloads leaves both to finish.
         Host.Build(() =>
         {
             GameObject pickup = Kit.Obj("OldAmmoPowerUp", null, new Vector3(0, 0, 0));
@@ -96,5 +96,8 @@ public class PlayerControllerTests
         Play.Do("wait 0.1");
         Assert.Null(GameObject.Find("OldAmmoPowerUp"));
         Assert.Equal(10, fighting.secondaryWeaponProperties.maxAmmo);
+        Assert.True(fighting.readyForShootingSpecialWeapon);
+        Play.Do("wait 0.5");
+        Assert.True(fighting.primaryWeaponProperties.bulletFiered < 3);
     }
 }

@@ -1,4 +1,4 @@
-// The rules the jobs rest on: tutorial pacing, spawn counting and the player's movement caps.
+// The rules the jobs rest on: tutorial pacing, spawn counting, the player's movement caps and aiming.
 using System.Reflection;
 using UnityEngine;
 using UnityStandardAssets.CrossPlatformInput;
@@ -66,5 +66,19 @@ public class RuleTests
         player.playerRigidbody.velocity = Vector3.zero;
         typeof(PlayerControllerNew).GetMethod("PlayerMoving", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(player, null);
         Assert.Equal(0.5f * 10 * Time.fixedDeltaTime, player.playerRigidbody.velocity.z, 4);
+    }
+
+    [Fact]
+    public void AnEnemyAtTheSceneRootIsTargetedLikeAPooledOne()
+    {
+        Play.Game();
+        Play.Waves.StopGeneratingWaves();
+        GameObject enemy = PoolingController.current.GetEnemy(EnemyType.Enemy1);
+        enemy.transform.SetParent(null);
+        enemy.transform.position = new Vector3(0, 0, 16);
+        enemy.SetActive(true);
+        Play.Do("aim Enemy", "wait 0.2");
+        Assert.Same(enemy.GetComponent<GenericEnemy>(), Play.Player.playerFightingProperties.target);
+        Assert.Empty(Host.errors);
     }
 }

@@ -25,6 +25,12 @@ namespace UnityEngine
             coroutines.Clear();
         }
 
+        public void StopCoroutine(Coroutine routine)
+        {
+            routine.done = true;
+            coroutines.Remove(routine);
+        }
+
         /// <summary>Calls the method by name after time seconds of game time, even on an inactive object.</summary>
         public void Invoke(string methodName, float time)
         {

@@ -12,7 +12,7 @@ namespace UnityEngine.Events
     {
         private readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
+        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
 
         /// <summary>Runs every listener; one that throws is logged, as Unity does, and the rest still run.</summary>
         public void Invoke()
