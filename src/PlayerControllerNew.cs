@@ -1426,9 +1426,12 @@ public partial class PlayerControllerNew : MonoBehaviour
         initialLife = playerFightingProperties.life;
     }
 
+    /// <summary>
+    /// Stops only the secondary weapon, so a running special volley or reload carries on.
+    /// </summary>
     public void ReloadAfterAmmoReceived()
     {
-        StopShooting();
+        secondaryWeapon.TryStopUse();
     }
 
     #region Trigger Events

@@ -84,6 +84,17 @@ public class LevelTests
     }
 
     [Fact]
+    public void TheAmmoBonusLeavesARunningSpecialVolleyToFinish()
+    {
+        Play.Game(saves => saves.currentPlayer = 1);
+        Play.FightUntilWave(1);
+        Play.Do("aim none", "goto SpecialPowerUp", "click specialButton", "wait 1.6", "click ammoButton");
+        Assert.True(Play.Player.rigidBodyCharacterController.Abilities[4].IsActive);
+        Play.Do("wait 3");
+        Assert.False(Play.Player.rigidBodyCharacterController.Abilities[4].IsActive);
+    }
+
+    [Fact]
     public void WavesSpawnAtTheZonePointsUpToTheCapMoveToTheNextZoneAndTheLastOneWins()
     {
         Play.Game();
