@@ -800,15 +800,15 @@ public partial class PlayerController : MonoBehaviour
     {
         playerFightingProperties.target = enemy;
 
-        Vector3 targetPostition = new Vector3(
+        Vector3 targetPosition = new Vector3(
                                         playerFightingProperties.target.transform.position.x,
                                         playerFightingProperties.target.transform.position.y + 1.5f,
                                         playerFightingProperties.target.transform.position.z);
 
-        Vector2 aux = Camera.main.WorldToViewportPoint(targetPostition);// transform the position in viewport or canvas
+        Vector2 viewportPoint = Camera.main.WorldToViewportPoint(targetPosition);// transform the position in viewport or canvas
 
-        targetImage.rectTransform.anchorMin = aux;
-        targetImage.rectTransform.anchorMax = aux;
+        targetImage.rectTransform.anchorMin = viewportPoint;
+        targetImage.rectTransform.anchorMax = viewportPoint;
 
         playerFightingProperties.lastTarget = playerFightingProperties.target;
 
@@ -829,9 +829,9 @@ public partial class PlayerController : MonoBehaviour
     /// and flags, and other deaths are ignored. A raycast miss passes the current target itself, so
     /// a miss always clears.
     /// </summary>
-    void DisableTargeting(GenericEnemy trans)
+    void DisableTargeting(GenericEnemy enemy)
     {
-        if (trans == playerFightingProperties.target)
+        if (enemy == playerFightingProperties.target)
         {
             targetImage.rectTransform.anchorMax = new Vector2(.5f, .5f);
             targetImage.rectTransform.anchorMin = new Vector2(.5f, .5f);

@@ -482,9 +482,9 @@ public partial class PlayerControllerNew : MonoBehaviour
 
     private void ExplodePlayer()
     {
-        GameObject explodeInstacne = Instantiate(explodeParticle) as GameObject;
-        explodeInstacne.transform.position = transform.position;
-        explodeInstacne.transform.rotation = Quaternion.identity;
+        GameObject explodeInstance = Instantiate(explodeParticle) as GameObject;
+        explodeInstance.transform.position = transform.position;
+        explodeInstance.transform.rotation = Quaternion.identity;
 
         playerDeath = true;
 
@@ -927,7 +927,7 @@ public partial class PlayerControllerNew : MonoBehaviour
                 // returns to the state for the selected weapon.
                 if (enemyTargetedTime > 0.25f)
                 {
-                    ResetShootingPerimission();
+                    ResetShootingPermission();
 
                     targetImage.color = new Color32(255, 255, 255, 255);
 
@@ -973,18 +973,18 @@ public partial class PlayerControllerNew : MonoBehaviour
         canShootPrimary = true;
     }
 
-    private void DisableTargeting(GenericEnemy trans)
+    private void DisableTargeting(GenericEnemy enemy)
     {
         // Clears targeting only when the dying or lost enemy is the current target; other deaths
         // leave aiming untouched.
-        if (trans ==  playerFightingProperties.target)
+        if (enemy ==  playerFightingProperties.target)
         {
             playerFightingProperties.targetingPrimary = false;
             playerFightingProperties.targetingSecondary = false;
         }
     }
 
-    private void ResetShootingPerimission()
+    private void ResetShootingPermission()
     {
         canShootPrimary = false;
     }

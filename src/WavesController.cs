@@ -246,20 +246,20 @@ public partial class WavesController : MonoBehaviour
     /// spawning and the scene is empty, play moves to the next wave, or to the win when no waves
     /// remain.
     /// </summary>
-    private void EnemyDeath(GenericEnemy trans)
+    private void EnemyDeath(GenericEnemy enemy)
     {
         numberOfEnemyInScene--;
 
-		listOfEnemy.Remove(trans);
+		listOfEnemy.Remove(enemy);
 
-        if (trans.GetComponent<GenericEnemy>().enemyProperties.enemyType == EnemyType.Enemy4)
+        if (enemy.GetComponent<GenericEnemy>().enemyProperties.enemyType == EnemyType.Enemy4)
         {
             cinemachine.SetActive(true);
             GameObject[] enemies;
             enemies = GameObject.FindGameObjectsWithTag("Enemy");
         }
 
-        if (trans.GetComponent<GenericEnemy>().enemyProperties.enemyType == EnemyType.Enemy7)
+        if (enemy.GetComponent<GenericEnemy>().enemyProperties.enemyType == EnemyType.Enemy7)
         {
             TriggerInfoTextWaveEvent("KILL 22 ENEMIES ", true);
         }
