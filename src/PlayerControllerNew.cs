@@ -239,7 +239,7 @@ public partial class PlayerControllerNew : MonoBehaviour
             this.mark3Overheat = gameConfig.playerProperties[2].deffensiveProperties.primaryWeaponProperties.overheatTime[gameStatus.gameSaves.playerProperties[gameStatus.gameSaves.currentPlayer].primaryWeaponLevel.level];
         }
 
-        GenericEnemy.onEnemyDeath += new GenericEnemy.EnemyDeath(DisableTargeting);
+        GenericEnemy.onEnemyDeath += DisableTargeting;
     }
 
     private void GetInitialAmmo()
@@ -1349,7 +1349,7 @@ public partial class PlayerControllerNew : MonoBehaviour
     {
         // Unsubscribing with a new delegate for the same method removes the one added in Start,
         // because delegates on the same target and method compare equal.
-        GenericEnemy.onEnemyDeath -= new GenericEnemy.EnemyDeath(DisableTargeting);
+        GenericEnemy.onEnemyDeath -= DisableTargeting;
     }
 
     private void UpgradePrimaryWeapon()

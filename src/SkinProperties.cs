@@ -17,6 +17,6 @@ public class SkinProperties : MonoBehaviour
     private void Click()
     {
         // Sends its own index and material; the controller reads both when handling the event.
-        SkinController.TriggerSkinSelectEvent(transform.GetComponent<SkinProperties>());
+        SkinController.TriggerSkinSelectEvent(this);
     }
 }

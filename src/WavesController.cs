@@ -252,14 +252,12 @@ public partial class WavesController : MonoBehaviour
 
 		listOfEnemy.Remove(enemy);
 
-        if (enemy.GetComponent<GenericEnemy>().enemyProperties.enemyType == EnemyType.Enemy4)
+        if (enemy.enemyProperties.enemyType == EnemyType.Enemy4)
         {
             cinemachine.SetActive(true);
-            GameObject[] enemies;
-            enemies = GameObject.FindGameObjectsWithTag("Enemy");
         }
 
-        if (enemy.GetComponent<GenericEnemy>().enemyProperties.enemyType == EnemyType.Enemy7)
+        if (enemy.enemyProperties.enemyType == EnemyType.Enemy7)
         {
             TriggerInfoTextWaveEvent("KILL 22 ENEMIES ", true);
         }
