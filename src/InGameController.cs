@@ -286,7 +286,7 @@ public class InGameController : GenericInterfaceController
         }
 
         // Player index 2 gets no primary ammo count, so its text keeps its last value.
-        if (gameStatus.gameSaves.currentPlayer != 2)
+        if (gameStatus.gameSaves.currentPlayer != (int)Player.Player3)
         {
             primaryWeaponBulletNumber.text = playerControllerNew.inventory
                 .GetItemCount(playerControllerNew.primaryWeapon.ItemType, true).ToString();

@@ -232,11 +232,11 @@ public partial class PlayerControllerNew : MonoBehaviour
             }
         }
 
-        if (gameStatus.gameSaves.currentPlayer == 2)
+        if (gameStatus.gameSaves.currentPlayer == (int)Player.Player3)
         {
             // The overheat time is only loaded for player index 2, at that player's primary weapon
             // level.
-            this.mark3Overheat = gameConfig.playerProperties[2].deffensiveProperties.primaryWeaponProperties.overheatTime[gameStatus.gameSaves.playerProperties[gameStatus.gameSaves.currentPlayer].primaryWeaponLevel.level];
+            this.mark3Overheat = gameConfig.playerProperties[(int)Player.Player3].deffensiveProperties.primaryWeaponProperties.overheatTime[gameStatus.gameSaves.playerProperties[gameStatus.gameSaves.currentPlayer].primaryWeaponLevel.level];
         }
 
         GenericEnemy.onEnemyDeath += DisableTargeting;
@@ -300,7 +300,7 @@ public partial class PlayerControllerNew : MonoBehaviour
         UpgradeSpecialWeapon();
         UpgradeLife();
 
-        if (gameStatus.gameSaves.currentSecondaryWeapon == 1)
+        if (gameStatus.gameSaves.currentSecondaryWeapon == (int)ShootingWeaponType.Minigun)
         {
             // The barrel is reached through a fixed child path in the minigun prefab, so changing
             // that hierarchy breaks this lookup. It is only used when the secondary weapon index
@@ -722,7 +722,7 @@ public partial class PlayerControllerNew : MonoBehaviour
 
     void Update()
     {
-        if (isTargeting && this.gameStatus.gameSaves.currentSecondaryWeapon == 1)
+        if (isTargeting && this.gameStatus.gameSaves.currentSecondaryWeapon == (int)ShootingWeaponType.Minigun)
         {
             this.minigunBarrel.transform.Rotate(Vector3.forward, 200 * Time.deltaTime);
         }
@@ -1000,7 +1000,7 @@ public partial class PlayerControllerNew : MonoBehaviour
         {
             this.cameraController.ChangeState("CoverLeftState", false);
 
-            if (this.gameStatus.gameSaves.currentPlayer == 2)
+            if (this.gameStatus.gameSaves.currentPlayer == (int)Player.Player3)
             {
 				// The timer only advances while this player is targeting with the primary, so time
 				// spent without a target pauses the cycle rather than cooling it.
@@ -1032,7 +1032,7 @@ public partial class PlayerControllerNew : MonoBehaviour
         }
         else if (playerFightingProperties.targetingSecondary)
         {
-            if(gameStatus.gameSaves.currentSecondaryWeapon != 1)
+            if(gameStatus.gameSaves.currentSecondaryWeapon != (int)ShootingWeaponType.Minigun)
             {
                 FireSecondaryWeapon();
             }
@@ -1171,7 +1171,7 @@ public partial class PlayerControllerNew : MonoBehaviour
         yield return new WaitForEndOfFrame();
 
         this.inGameController.specialButton.GetComponent<Animator>().SetTrigger("exit");
-        if(gameStatus.gameSaves.currentPlayer == 0)
+        if(gameStatus.gameSaves.currentPlayer == (int)Player.Player1)
         {
             Debug.Log("angle: " + Camera.main.transform.rotation.eulerAngles.y);
             // Player 0 calls in a plane spawned 30 units above the player, facing the camera's
@@ -1211,7 +1211,7 @@ public partial class PlayerControllerNew : MonoBehaviour
         this.DeActivateThrusters();
 
         // Only non-zero players started ability 4 above, so only they stop it here.
-        if (gameStatus.gameSaves.currentPlayer != 0)
+        if (gameStatus.gameSaves.currentPlayer != (int)Player.Player1)
             rigidBodyCharacterController.TryStopAbility(rigidBodyCharacterController.Abilities[4]);
 
         StartCoroutine(ReloadingSpecialWeapon());

@@ -512,7 +512,7 @@ public class UpgradeScreenController : GenericInterfaceController
         // the panel.
         switch (gameStatus.gameSaves.currentMenuSecondaryWeapon)
         {
-            case 0:
+            case (int)ShootingWeaponType.Gun:
                 // Each weapon keeps its own level in gameSaves. The price is looked up at the
                 // current level, so the level must stay below the length of the price array.
                 if (gameConfig.offensiveProperties.gunWeaponPrices[gameStatus.gameSaves.currentGunWeapon.level] > gameStatus.gameSaves.money)
@@ -524,7 +524,7 @@ public class UpgradeScreenController : GenericInterfaceController
                 gameStatus.gameSaves.currentGunWeapon.level++;
 
                 break;
-            case 1:
+            case (int)ShootingWeaponType.Minigun:
                 if (gameConfig.offensiveProperties.minigunWeaponPrices[gameStatus.gameSaves.currentMinigunWeapon.level] > gameStatus.gameSaves.money)
                 {
                     return;
@@ -533,7 +533,7 @@ public class UpgradeScreenController : GenericInterfaceController
                 gameStatus.gameSaves.currentMinigunWeapon.level++;
 
                 break;
-            case 2:
+            case (int)ShootingWeaponType.Sniper:
                 if (gameConfig.offensiveProperties.sniperWeaponPrices[gameStatus.gameSaves.currentSniperWeapon.level] > gameStatus.gameSaves.money)
                 {
                     return;
@@ -596,13 +596,13 @@ public class UpgradeScreenController : GenericInterfaceController
         // beyond index 2 keep the previous name.
         switch (gameStatus.gameSaves.currentPlayer)
         {
-            case 0:
+            case (int)Player.Player1:
                 primaryName.text = "Machine Pistol MK1";
                 break;
-            case 1:
+            case (int)Player.Player2:
                 primaryName.text = "Machine Pistol MK2";
                 break;
-            case 2:
+            case (int)Player.Player3:
                 primaryName.text = "Laser Pistol MK1";
                 break;
 
@@ -613,7 +613,7 @@ public class UpgradeScreenController : GenericInterfaceController
         primaryIcon.sprite = gameConfig.playerProperties[gameStatus.gameSaves.currentPlayer].deffensiveProperties.primarySprite;
         // Suits 0 and 1 share the unscaled slider values; only index 2 gets the rescaled branch
         // below.
-        if (gameStatus.gameSaves.currentPlayer != 2)
+        if (gameStatus.gameSaves.currentPlayer != (int)Player.Player3)
         {
             primaryRateOfFireSlider.value = gameConfig.playerProperties[gameStatus.gameSaves.currentPlayer].deffensiveProperties.primaryWeaponProperties.rateOfFire[0];
             // The faint background bar always shows level index 4. Every damage, ammo and range
@@ -657,7 +657,7 @@ public class UpgradeScreenController : GenericInterfaceController
         // it was.
         switch (gameStatus.gameSaves.currentMenuSecondaryWeapon)
         {
-            case 0:
+            case (int)ShootingWeaponType.Gun:
                 secondaryName.text = ".50 CAL  SHOULDER CANNON";
                 secondaryIcon.sprite = gameConfig.offensiveProperties.gunWeaponSprite;
                 secondaryDamageSlider.value = gameConfig.offensiveProperties.secondaryWeaponProperties.damage[gameStatus.gameSaves.currentGunWeapon.level];
@@ -670,7 +670,7 @@ public class UpgradeScreenController : GenericInterfaceController
                 secondaryLevel.text = (gameStatus.gameSaves.currentGunWeapon.level + 1).ToString();
 
                 break;
-            case 1:
+            case (int)ShootingWeaponType.Minigun:
                 secondaryName.text = "Minigun";
                 secondaryIcon.sprite = gameConfig.offensiveProperties.minigunWeaponSprite;
                 secondaryDamageSlider.value = gameConfig.offensiveProperties.minigunWeaponProperties.damage[gameStatus.gameSaves.currentMinigunWeapon.level];
@@ -683,7 +683,7 @@ public class UpgradeScreenController : GenericInterfaceController
 
 
                 break;
-            case 2:
+            case (int)ShootingWeaponType.Sniper:
                 secondaryName.text = "Sniper";
                 secondaryIcon.sprite = gameConfig.offensiveProperties.sniperWeaponSprite;
                 secondaryDamageSlider.value = gameConfig.offensiveProperties.sniperWeaponProperties.damage[gameStatus.gameSaves.currentSniperWeapon.level];
@@ -701,7 +701,7 @@ public class UpgradeScreenController : GenericInterfaceController
 
         switch (gameStatus.gameSaves.currentMenuSecondaryWeapon)
         {
-            case 0:
+            case (int)ShootingWeaponType.Gun:
                 if (gameStatus.gameSaves.currentGunWeapon.level == gameConfig.offensiveProperties.gunWeaponPrices.Length - 1)
                 {
                     secondaryUpgradeButton.transform.GetChild(0).GetComponent<Text>().text = "MAX";
@@ -713,7 +713,7 @@ public class UpgradeScreenController : GenericInterfaceController
                     secondaryUpgradeButton.interactable = true;
                 }
                 break;
-            case 1:
+            case (int)ShootingWeaponType.Minigun:
                 if (gameStatus.gameSaves.currentMinigunWeapon.level == gameConfig.offensiveProperties.minigunWeaponPrices.Length - 1)
                 {
                     secondaryUpgradeButton.transform.GetChild(0).GetComponent<Text>().text = "MAX";
@@ -725,7 +725,7 @@ public class UpgradeScreenController : GenericInterfaceController
                     secondaryUpgradeButton.interactable = true;
                 }
                 break;
-            case 2:
+            case (int)ShootingWeaponType.Sniper:
                 if (gameStatus.gameSaves.currentSniperWeapon.level == gameConfig.offensiveProperties.sniperWeaponPrices.Length - 1)
                 {
                     secondaryUpgradeButton.transform.GetChild(0).GetComponent<Text>().text = "MAX";
@@ -747,13 +747,13 @@ public class UpgradeScreenController : GenericInterfaceController
             secondaryButton.interactable = true;
             switch (gameStatus.gameSaves.currentMenuSecondaryWeapon)
             {
-                case 0:
+                case (int)ShootingWeaponType.Gun:
                     secondaryButton.transform.GetChild(0).GetComponent<Text>().text = "BUILD " + gameConfig.offensiveProperties.gunWeaponPrices[gameStatus.gameSaves.currentGunWeapon.level];
                     break;
-                case 1:
+                case (int)ShootingWeaponType.Minigun:
                     secondaryButton.transform.GetChild(0).GetComponent<Text>().text = "BUILD " + gameConfig.offensiveProperties.minigunWeaponPrices[gameStatus.gameSaves.currentMinigunWeapon.level];
                     break;
-                case 2:
+                case (int)ShootingWeaponType.Sniper:
                     secondaryButton.transform.GetChild(0).GetComponent<Text>().text = "BUILD " + gameConfig.offensiveProperties.sniperWeaponPrices[gameStatus.gameSaves.currentSniperWeapon.level];
                     break;
             }
@@ -777,7 +777,7 @@ public class UpgradeScreenController : GenericInterfaceController
 
         switch (gameStatus.gameSaves.currentMenuSecondaryWeapon)
         {
-            case 0:
+            case (int)ShootingWeaponType.Gun:
                 if (gameStatus.gameSaves.currentGunWeapon.level == gameConfig.offensiveProperties.gunWeaponPrices.Length - 1)
                 {
                     secondaryUpgradeButton.transform.GetChild(0).GetComponent<Text>().text = "MAX";
@@ -789,7 +789,7 @@ public class UpgradeScreenController : GenericInterfaceController
                     secondaryUpgradeButton.interactable = true;
                 }
                 break;
-            case 1:
+            case (int)ShootingWeaponType.Minigun:
                 if (gameStatus.gameSaves.currentMinigunWeapon.level == gameConfig.offensiveProperties.minigunWeaponPrices.Length - 1)
                 {
                     secondaryUpgradeButton.transform.GetChild(0).GetComponent<Text>().text = "MAX";
@@ -801,7 +801,7 @@ public class UpgradeScreenController : GenericInterfaceController
                     secondaryUpgradeButton.interactable = true;
                 }
                 break;
-            case 2:
+            case (int)ShootingWeaponType.Sniper:
                 if (gameStatus.gameSaves.currentSniperWeapon.level == gameConfig.offensiveProperties.sniperWeaponPrices.Length - 1)
                 {
                     secondaryUpgradeButton.transform.GetChild(0).GetComponent<Text>().text = "MAX";
@@ -833,7 +833,7 @@ public class UpgradeScreenController : GenericInterfaceController
                 {
                     // In the tutorial, weapon 0 is treated as the starting weapon. Both buttons
                     // are locked on it, so the player has to move right to another weapon.
-                    if(gameStatus.gameSaves.currentMenuSecondaryWeapon!=0)
+                    if(gameStatus.gameSaves.currentMenuSecondaryWeapon!=(int)ShootingWeaponType.Gun)
                     {
                         // Once the browsed weapon is owned and equipped, the highlight moves from
                         // the equip button to the upgrade button. After the tutorial upgrade it is
