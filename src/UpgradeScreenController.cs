@@ -881,7 +881,7 @@ public class UpgradeScreenController : GenericInterfaceController
         {
             suitButton.interactable = false;
             primaryWeaponButton.interactable = false;
-            primaryButton.GetComponent<Button>().interactable = false;
+            primaryButton.interactable = false;
 
         }
 
